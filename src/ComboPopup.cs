@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ComboPopup : MonoBehaviour {
+	public GameObject Target;
+	private float vis = 0;
+
+	public bool pos = false;
+	int xx;
+	// Use this for initialization
+	void Start () {
+		// A random 0 to 3 unit sideways offset keeps stacked popups from overlapping.
+		xx = Random.Range (0, 4);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (pos == true) {
+						// Rises one unit per second above height 1.5.
+						vis += Time.deltaTime;
+						transform.position = new Vector3 (Target.transform.position.x - xx+0.5f, 1.5f + vis, Target.transform.position.z);
+				}
+		Destroy (gameObject, 1);
+	}
+}
