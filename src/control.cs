@@ -117,6 +117,8 @@ public class control : MonoBehaviour {
 
 				if (Input.GetKey (KeyCode.W)) {
 					Throttle = true;
+				} else {
+					Throttle = false;
 				}
 
 			}
