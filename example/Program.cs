@@ -90,7 +90,7 @@ public static class Program {
 				Scene.Step ();
 			Vector3 p = c.transform.position;
 			var popups = Scene.Live<TextMesh> ().Select (t => t.text);
-			Console.WriteLine (FormattableString.Invariant ($"[{string.Join (" | ", GUI.labels)}] x={p.x:0.00} z={p.z:0.00} gear={c.cur} score: avar={score.avar} maxspeedtime={score.maxspeedtime} dist={score.dist} obgoni={score.obgoni} iobgon={score.iobgon}; camera z={Find<CameraFollow> ().transform.position.z:0.00}, traffic {Scene.Live<AiCar> ().Count}, popups [{string.Join (" ", popups)}], music {Find<musik> ().audio.clip.name}"));
+			Console.WriteLine (FormattableString.Invariant ($"[{string.Join (" | ", GUI.labels)}] x={p.x:0.00} z={p.z:0.00} gear={c.cur} avar={score.avar} maxspeedtime={score.maxspeedtime} dist={score.dist} obgoni={score.obgoni} iobgon={score.iobgon} camera z={Find<CameraFollow> ().transform.position.z:0.00} traffic={Scene.Live<AiCar> ().Count} popups=[{string.Join (" ", popups)}] music={Find<musik> ().audio.clip.name}"));
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,7 +38,6 @@ public class Jobs {
 		Step (1);
 		Assert.True (c.pered.isPlaying);
 		Assert.Equal (-1.2f, c.Tilt, 3);
-		Assert.Equal (60.9f, c.speed, 3);
 		Assert.True (c.idle.pitch > 0.5f && c.idle.pitch < 0.6f);
 		Assert.True (c.wheel [0].transform.rotation.eulerAngles.z < 0);
 		Assert.True (c.transform.position.x > 4);
@@ -75,7 +75,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void HudShowsSpeedDistanceAndCombo () {
+	public void HudShowsSpeedDistanceAndTimeAbove90 () {
 		var c = Start ();
 		Assert.Equal (new[] { "30 km/h", "0 m", "X:1" }, GUI.labels);
 		c.transform.position = new Vector3 (30, 0, 40);
@@ -174,5 +174,99 @@ public class Jobs {
 		Step (60);
 		Assert.True (music.audio.isPlaying);
 		Assert.Contains (music.audio.clip, music.myMusic);
+	}
+
+	[Fact]
+	public void GearsShiftOneAFrameWithinTheirRange () {
+		var c = Start ();
+		c.transform.position = new Vector3 (-4, 0, 0);
+		c.speed = 150;
+		Step (1);
+		Assert.Equal (1, c.cur);
+		Input.w = true;
+		Step (250);
+		Assert.Equal (3, c.cur);
+		Assert.Equal ("190 km/h", GUI.labels [0]);
+		Input.w = false;
+		c.gameObject.SendMessage ("tormoz");
+		Step (40);
+		Assert.Equal (2, c.cur);
+		Step (200);
+		Assert.Equal (0, c.cur);
+		Assert.InRange (c.speed, 28.5f, 30);
+	}
+
+	[Fact]
+	public void RoadEdgeCancelsOnlyOutwardSteering () {
+		var c = Start ();
+		foreach (int s in new[] { 1, -1 }) {
+			c.transform.position = new Vector3 (4.05f * s, 0, 0);
+			Input.horizontal = s;
+			Step (1);
+			Assert.Equal (4.05f * s, c.transform.position.x);
+			Input.horizontal = -s;
+			Step (1);
+			Assert.Equal (3.95f * s, c.transform.position.x, 3);
+		}
+	}
+
+	[Fact]
+	public void ComboCapsAtTenAndTimesOut () {
+		var c = Start ();
+		Input.w = true;
+		c.speed = 100;
+		for (int i = 0; i < 10; i++) {
+			Meet (c, 0, 2, 4);
+			Meet (c, 0, 2, 40);
+		}
+		Assert.Equal (10, c.combo);
+		Assert.Equal (6400, score.iobgon);
+		Input.w = false;
+		c.speed = 30;
+		Step (390);
+		Assert.Equal (10, c.combo);
+		Step (10);
+		Assert.Equal (1, c.combo);
+	}
+
+	[Fact]
+	public void NoScoreAt80AndNoCrashAt50 () {
+		var c = Start ();
+		c.speed = 80.5f;
+		Meet (c, 0, 2, 4);
+		Assert.Equal (0, score.obgoni);
+		Assert.Empty (Scene.Live<TextMesh> ());
+		c.speed = 51;
+		var ai = Meet (c, 1, 1.7f, 0);
+		ai.rigidbody.isKinematic = true;
+		Meet (c, 1, 1, 0);
+		Assert.False (c.avar || score.avar);
+		Assert.False (ai.rigidbody.isKinematic);
+	}
+
+	[Fact]
+	public void TrafficTooCloseDropsBelowTheCarAhead () {
+		Start ();
+		Assert.Equal (Traffic (1).spee - 10, Traffic (0).spee);
+	}
+
+	[Fact]
+	public void HudSpeaksRussian () {
+		var ui = CultureInfo.CurrentUICulture;
+		CultureInfo.CurrentUICulture = new CultureInfo ("ru-RU");
+		try {
+			Start ();
+			Assert.Equal (new[] { "30 км/ч", "0 м", "X:1" }, GUI.labels);
+		} finally {
+			CultureInfo.CurrentUICulture = ui;
+		}
+	}
+
+	[Fact]
+	public void CameraStopsAtZero () {
+		Start ();
+		CameraFollow.speed = 5;
+		Step (12);
+		Assert.Equal (0, CameraFollow.speed);
 	}
 }

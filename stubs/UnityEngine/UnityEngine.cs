@@ -54,7 +54,6 @@ namespace UnityEngine {
 				copy.components.Add (k);
 			}
 			copy.transform = copy.GetComponent<Transform> ();
-			copy.transform.parent = null;
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			return copy;
