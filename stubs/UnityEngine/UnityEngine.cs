@@ -83,12 +83,8 @@ namespace UnityEngine {
 
 		public void SetActive (bool value) { activeSelf = value; }
 
-		// Calls the method, public or not, on each behaviour that has it.
 		public void SendMessage (string methodName, object value = null) {
-			foreach (var b in components.OfType<MonoBehaviour> ().ToList ()) {
-				var m = b.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				m?.Invoke (b, m.GetParameters ().Length == 0 ? null : new[] { value });
-			}
+			Scene.Call (components.OfType<MonoBehaviour> ().ToList (), methodName, value);
 		}
 	}
 
@@ -242,9 +238,12 @@ namespace UnityEngine {
 
 		public static List<T> Live<T> () where T : Component => objects.Where (o => o.activeSelf).SelectMany (o => o.components.OfType<T> ()).ToList ();
 
-		static void Call (List<MonoBehaviour> behaviours, string method) {
-			foreach (var b in behaviours)
-				b.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (b, null);
+		// Calls the method, public or not, on each behaviour that has it.
+		internal static void Call (List<MonoBehaviour> behaviours, string method, object value = null) {
+			foreach (var b in behaviours) {
+				var m = b.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				m?.Invoke (b, m.GetParameters ().Length == 0 ? null : new[] { value });
+			}
 		}
 
 		public static void Step () {
