@@ -189,7 +189,7 @@ public class control : MonoBehaviour {
 
 	float timet;
 	/// <summary>
-	/// OnGUI can run several times per frame, and the timers below advance on each call.
+	/// OnGUI can run several times per frame, and timet advances on each call.
 	/// </summary>
 	void OnGUI() {
 		
@@ -208,7 +208,8 @@ public class control : MonoBehaviour {
 
 								// When the timer runs out, combo falls back to 1.
 								if (combo != 1) {
-										timmm-=Time.deltaTime;
+										if (Event.current.type == EventType.Repaint)
+											timmm-=Time.deltaTime;
 										if(timmm<0)
 											combo=1;
 
@@ -240,7 +241,8 @@ public class control : MonoBehaviour {
 										score.maxspeedtime=(int)timet;
 								}
 				if (combo != 1) {
-					timmm-=Time.deltaTime;
+					if (Event.current.type == EventType.Repaint)
+						timmm-=Time.deltaTime;
 					if(timmm<0)
 						combo=1;
 					

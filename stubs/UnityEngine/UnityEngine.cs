@@ -217,6 +217,14 @@ namespace UnityEngine {
 		public static void DrawTexture (Rect position, Texture2D image) {}
 	}
 
+	public enum EventType { Repaint }
+
+	// Each OnGUI call is a repaint.
+	public class Event {
+		public static Event current = new Event ();
+		public EventType type;
+	}
+
 	public static class Screen {
 		public static int width = 800, height = 480;
 	}
