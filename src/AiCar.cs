@@ -21,7 +21,6 @@ public class AiCar : MonoBehaviour {
 			Destroy (gameObject);
 
 		}
-		Vector3 Fwrd = transform.TransformDirection (Vector3.forward); // преобразуем данный вектор в мировые координаты
 
 		RaycastHit hitF;
 

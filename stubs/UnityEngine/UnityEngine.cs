@@ -1,7 +1,7 @@
 // A stand-in for the Unity engine, which isn't rebuilt here: nothing is drawn or heard. It holds the
 // members the game's scripts call, and Scene, which runs frames for the start as the engine would.
-// Rotation is kept as Euler angles; Translate moves along world axes and TransformDirection returns its
-// vector unchanged. A Collider is a box of `size` around its object's position; nothing moves by physics.
+// Rotation is kept as Euler angles; Translate moves along world axes.
+// A Collider is a box of `size` around its object's position; nothing moves by physics.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -113,7 +113,6 @@ namespace UnityEngine {
 
 		public void Translate (float x, float y, float z) { position += new Vector3 (x, y, z); }
 		public void Rotate (float x, float y, float z) { rotation.eulerAngles += new Vector3 (x, y, z); }
-		public Vector3 TransformDirection (Vector3 direction) => direction;
 	}
 
 	public class Collider : Component {
