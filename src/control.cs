@@ -27,8 +27,6 @@ public class control : MonoBehaviour {
 
 	public GUISkin skin;
 
-	float torrr;
-
 	private float minspeed=30;
 
 	public AudioSource idle;
@@ -56,7 +54,6 @@ public class control : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		speed = minspeed;
-		torrr = zamedl;
 		combo = 1;
 	}
 	
@@ -174,7 +171,7 @@ public class control : MonoBehaviour {
 				if (cur + 1 != speedcur.Length) {
 				cur+=1;
 				}
-			} else if ((cur - 1 != -1 && speedcur [cur - 1] > speed) == true) {
+			} else if (cur - 1 != -1 && speedcur [cur - 1] > speed) {
 				cur-=1;
 			}
 		} else {
