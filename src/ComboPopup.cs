@@ -5,11 +5,11 @@ public class ComboPopup : MonoBehaviour {
 	private float vis = 0;
 
 	public bool pos = false;
-	int xx;
+	int offset;
 	// Use this for initialization
 	void Start () {
 		// A random 0 to 3 unit sideways offset keeps stacked popups from overlapping.
-		xx = Random.Range (0, 4);
+		offset = Random.Range (0, 4);
 	}
 	
 	// Update is called once per frame
@@ -17,7 +17,7 @@ public class ComboPopup : MonoBehaviour {
 		if (pos == true) {
 						// Rises one unit per second above height 1.5.
 						vis += Time.deltaTime;
-						transform.position = new Vector3 (Target.transform.position.x - xx+0.5f, 1.5f + vis, Target.transform.position.z);
+						transform.position = new Vector3 (Target.transform.position.x - offset+0.5f, 1.5f + vis, Target.transform.position.z);
 				}
 		Destroy (gameObject, 1);
 	}

@@ -14,7 +14,7 @@ public class control : MonoBehaviour {
 	public float speedp;
 	public GameObject CarBody;
 
-	private float povo;
+	private float angle;
 
 	public GameObject SteerWheel;
 
@@ -32,7 +32,7 @@ public class control : MonoBehaviour {
 	public AudioSource idle;
 	public AudioSource pered;
 
-	private int cu;
+	private int lastCur;
 	public float pich;
 
 	public bool avar;
@@ -47,7 +47,7 @@ public class control : MonoBehaviour {
 
 	public GameObject[] ButtonObjects;
 
-	private float povv;
+	private float buttonSteer;
 	private bool noll;
 
 
@@ -61,15 +61,15 @@ public class control : MonoBehaviour {
 	void Update () {
 		
 		if (avar == false) {
-			// After a steering button is released, povv returns to zero so button steering
+			// After a steering button is released, buttonSteer returns to zero so button steering
 			// centres.
 			if (noll == true) {
-				if(povv>0.1f)
-					povo-=0.1f;
-				if(povv<-0.1f)
-					povo+=0.1f;
-				if(povv>-0.1f || povv<0.1f)
-					povv = 0f;
+				if(buttonSteer>0.1f)
+					angle-=0.1f;
+				if(buttonSteer<-0.1f)
+					angle+=0.1f;
+				if(buttonSteer>-0.1f || buttonSteer<0.1f)
+					buttonSteer = 0f;
 			}
 
 
@@ -85,8 +85,8 @@ public class control : MonoBehaviour {
 			idle.audio.pitch = 1.5f-pich;
 
 			// A gear change plays the shift sound and kicks the body tilt.
-			if (cu != cur) {
-				cu = cur;
+			if (lastCur != cur) {
+				lastCur = cur;
 				pered.audio.Play();
 				Tilt=-1f;
 			}
@@ -106,7 +106,7 @@ public class control : MonoBehaviour {
 				}
 				else {
 
-					povorot = speedp*(povv);
+					povorot = speedp*buttonSteer;
 				}
 			} else {
 				povorot = speedp * Input.GetAxis ("Horizontal");
@@ -135,12 +135,12 @@ public class control : MonoBehaviour {
 			
 
 
-			// Lerp from 0 gives 0.1 times povorot, so povo is 50 times povorot: 0.2 gives 10
+			// Lerp from 0 gives 0.1 times povorot, so angle is 50 times povorot: 0.2 gives 10
 			// degrees of yaw and 7 degrees of roll.
-			povo = 500 * Mathf.Lerp (0f, povorot, 0.1f);
+			angle = 500 * Mathf.Lerp (0f, povorot, 0.1f);
 
-			CarBody.transform.rotation = Quaternion.Euler (Tilt, povo, povo*0.7f);
-			SteerWheel.transform.rotation = Quaternion.Euler (0, povo, 0);
+			CarBody.transform.rotation = Quaternion.Euler (Tilt, angle, angle*0.7f);
+			SteerWheel.transform.rotation = Quaternion.Euler (0, angle, 0);
 			// The sideways step is per frame, not scaled by deltaTime.
 			transform.Translate (povorot, 0, 0.2f * speed * Time.deltaTime); //myTransform.Translate - метод перемещения объекта
 
@@ -297,13 +297,13 @@ public class control : MonoBehaviour {
 	public void SteerLeft(){
 		noll = false;
 		// Button steering stays within about ±0.5, moving 0.05 per call.
-		if(povv>-0.5f)
-		povv+=-0.05f;
+		if(buttonSteer>-0.5f)
+		buttonSteer+=-0.05f;
 	}
 	public void right(){
 		noll = false;
-		if(povv<0.5f)
-		povv+=0.05f;
+		if(buttonSteer<0.5f)
+		buttonSteer+=0.05f;
 	}
 	public void nopovo(){
 		noll = true;
