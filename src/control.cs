@@ -184,9 +184,9 @@ public class control : MonoBehaviour {
 				}
 	}
 
-	float timet;
+	float fastTime;
 	/// <summary>
-	/// OnGUI can run several times per frame, and timet advances on each call.
+	/// OnGUI can run several times per frame, and fastTime advances on each call.
 	/// </summary>
 	void OnGUI() {
 		
@@ -198,8 +198,8 @@ public class control : MonoBehaviour {
 			if (avar == false) {
 				
 								if (speed > 90) {
-										timet += Time.deltaTime*0.5f;
-										score.maxspeedtime=(int)timet;
+										fastTime += Time.deltaTime*0.5f;
+										score.maxspeedtime=(int)fastTime;
 								}
 
 
@@ -234,8 +234,8 @@ public class control : MonoBehaviour {
 						if (avar == false) {
 				
 								if (speed > 90) {
-										timet += Time.deltaTime*0.5f;
-										score.maxspeedtime=(int)timet;
+										fastTime += Time.deltaTime*0.5f;
+										score.maxspeedtime=(int)fastTime;
 								}
 				if (combo != 1) {
 					if (Event.current.type == EventType.Repaint)
