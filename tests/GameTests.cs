@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // One class, so the stand-in's static scene is never shared between parallel tests.
-public class Jobs {
+public class GameTests {
 	static void Step (int frames) {
 		for (int i = 0; i < frames; i++)
 			Scene.Step ();
