@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ComboPopup : MonoBehaviour {
 	public GameObject Target;
-	private float vis = 0;
+	private float rise = 0;
 
 	public bool pos = false;
 	int offset;
@@ -16,8 +16,8 @@ public class ComboPopup : MonoBehaviour {
 	void Update () {
 		if (pos == true) {
 						// Rises one unit per second above height 1.5.
-						vis += Time.deltaTime;
-						transform.position = new Vector3 (Target.transform.position.x - offset+0.5f, 1.5f + vis, Target.transform.position.z);
+						rise += Time.deltaTime;
+						transform.position = new Vector3 (Target.transform.position.x - offset+0.5f, 1.5f + rise, Target.transform.position.z);
 				}
 		Destroy (gameObject, 1);
 	}
